@@ -86,7 +86,7 @@ namespace MarvelCSV2BPMConvertor
 			bw.Write('P');										// File type constant.
 			bw.Write('M');										// File type constant.
 			bw.Write((byte)1);									// File Version.
-			bw.Write((int)4);									// BPM title block type.
+			bw.Write(4);										// BPM title block type.
 			// Length-prefixed string; a null name_ (no descriptor line) makes this throw.
 			bw.Write(name_);									// BPM name field.
 		}
